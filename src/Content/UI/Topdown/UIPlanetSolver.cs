@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Assets.Source.Content.UI.Topdown
+{
+	public class UIPlanetSolver : MonoBehaviour
+	{
+	}
+}

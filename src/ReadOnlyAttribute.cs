@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// ReSharper disable once CheckNamespace
+public class ReadOnlyAttribute : PropertyAttribute
+{
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Assets.Source.Settings
+{
+    /// <summary>
+    /// Asset for icon configuration; it holds no fields.
+    /// </summary>
+    public class IconSettings : ScriptableObject
+    {
+    }
+}

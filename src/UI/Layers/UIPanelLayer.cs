@@ -1,0 +1,9 @@
+using Assets.Source.UI.Elements;
+
+namespace Assets.Source.UI.Layers
+{
+    public class UIPanelLayer : UILayer<IUIPanel>
+    {
+
+    }
+}
