@@ -108,5 +108,6 @@ public static class Lay
     private static void TryInitStyles()
     {
         if (STYLE_PAGE_TAB != null) return;
+        STYLE_PAGE_TAB = new GUIStyle(GUI.skin.button);
     }
 }

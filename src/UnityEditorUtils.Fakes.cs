@@ -1,4 +1,3 @@
-using Assets.Source.Structures;
 using UnityEngine;
 
 #if UNITY_EDITOR

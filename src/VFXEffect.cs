@@ -37,6 +37,20 @@ public class VFXEffect : MonoBehaviour, IVFX
         ParticleSystems = GetComponentsInChildren<ParticleSystem>().ToList();
 
     /// <summary>
+    /// Starts from the recorded scale and rotation, and goes back to the pool after ReleaseDelay
+    /// when AutoReleaseAfterDelay is set.
+    /// </summary>
+    public void OnSpawnFromPool()
+    {
+        transform.localScale = _initialScale;
+        transform.localRotation = _initialRotation;
+        if (AutoReleaseAfterDelay)
+            ReleaseAfterDelay();
+    }
+
+    public void ReleaseAfterDelay() => this.After(ReleaseDelay, () => this.Release());
+
+    /// <summary>
     /// Re-shows every special part hidden during the last use, so the next spawn starts complete.
     /// </summary>
     public void OnReturnToPool()

@@ -22,6 +22,12 @@ namespace Assets.Source.Misc
       LineRenderers = GetComponentsInChildren<LineRenderer>();
     }
 
+    public void OnSpawnFromPool()
+    {
+      if (AutoReleaseAfterDelay)
+        this.After(ReleaseDelay, () => this.Release());
+    }
+
     public void OnReturnToPool()
     {
     }

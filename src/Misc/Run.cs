@@ -38,7 +38,7 @@ namespace Assets.Source.Misc
       return Coroutine(DelayRoutine(GM, delay, action), place);
     }
 
-    public static Coroutine NextFixedUpdate(Action action, CoroutinePlace place)
+    public static Coroutine NextFixedUpdate(Action action, CoroutinePlace place = CoroutinePlace.Default)
     {
       return Coroutine(FixedUpdateRoutine(GM, action), place);
     }

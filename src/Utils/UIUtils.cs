@@ -4,8 +4,6 @@ using UnityEngine.UI;
 
 namespace Assets.Source.Utils
 {
-    using Extensions;
-
     public static class UIUtils
     {
         /// <summary>

@@ -1,4 +1,5 @@
 using Assets.Source.Patterns;
+using Assets.Source.UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -16,12 +17,13 @@ namespace Assets.Source.Core.Gameplay.Topdown
         public WorldMapSpawner WorldMap;
         public bool SolvingPlanet;
         /// <summary>
-        /// Input is on only when none of the four dialogues is in the default panel state.
+        /// Input is on only while all four dialogues are closed: it goes off as one starts opening
+        /// and comes back once it has finished closing.
         /// </summary>
-        public bool InputEnabled => Get.MainUI.DialogueLayer.Get<Assets.Source.Content.UI.Topdown.UITopdownInventoryDialogue>().State != default(PanelDialogue.PanelState)
-            && Get.MainUI.DialogueLayer.Get<Assets.Source.Content.UI.Topdown.UIDefeatDialogue>().State != default(PanelDialogue.PanelState)
-            && Get.MainUI.DialogueLayer.Get<Assets.Source.Content.UI.Topdown.UIVideoDialogue>("Start").State != default(PanelDialogue.PanelState)
-            && Get.MainUI.DialogueLayer.Get<Assets.Source.Content.UI.Topdown.UIVideoDialogue>("Final").State != default(PanelDialogue.PanelState);
+        public bool InputEnabled => Get.MainUI.DialogueLayer.Get<Assets.Source.Content.UI.Topdown.UITopdownInventoryDialogue>().State == default(UIElementState)
+            && Get.MainUI.DialogueLayer.Get<Assets.Source.Content.UI.Topdown.UIDefeatDialogue>().State == default(UIElementState)
+            && Get.MainUI.DialogueLayer.Get<Assets.Source.Content.UI.Topdown.UIVideoDialogue>("Start").State == default(UIElementState)
+            && Get.MainUI.DialogueLayer.Get<Assets.Source.Content.UI.Topdown.UIVideoDialogue>("Final").State == default(UIElementState);
 
         /// <summary>
         /// References are looked up before the world is spawned, because SpawnWorld runs against

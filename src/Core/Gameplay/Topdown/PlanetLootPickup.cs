@@ -1,5 +1,4 @@
 using Assets.Source.Content.UI.Topdown;
-using Assets.Source.Core.Content.UI;
 using Assets.Source.Core.Managers;
 using Assets.Source.Patterns;
 using Assets.Source.Patterns.ObjectPool;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Source.Content.UI.Topdown;
-using Assets.Source.Core.Content.UI;
 using Assets.Source.Core.Managers;
 using Assets.Source.Patterns;
 using Assets.Source.Patterns.ObjectPool;

@@ -1,0 +1,9 @@
+namespace Assets.Source.Core.Impacting
+{
+    /// <summary>
+    /// An owner of effects.
+    /// </summary>
+    public interface IImpactable
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Assets.Source
+{
+    public enum GameSceneType
+    {
+        Undefined,
+        Topdown,
+        Sidescroller
+    }
+}
