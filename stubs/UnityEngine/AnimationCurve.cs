@@ -1,6 +1,5 @@
 // Stand-in for Unity's engine (not Unity's code): AnimationCurve and Keyframe (cubic Hermite keys).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -25,16 +24,6 @@ namespace UnityEngine
             set { var k = (Keyframe[])(value ?? new Keyframe[0]).Clone(); Array.Sort(k, (a, b) => a.time.CompareTo(b.time)); m_Keys = k; }
         }
         public int length => m_Keys.Length;
-        public Keyframe this[int index] => m_Keys[index];
-
-        public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
-        public int AddKey(Keyframe key)
-        {
-            if (Array.Exists(m_Keys, k => k.time == key.time)) return -1;
-            var list = new List<Keyframe>(m_Keys) { key };
-            keys = list.ToArray();
-            return Array.FindIndex(m_Keys, k => k.time == key.time);
-        }
 
         // Clamped outside the keys; Hermite spline between neighbours (tangents scaled by the time span).
         public float Evaluate(float t)

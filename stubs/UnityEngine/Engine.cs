@@ -140,7 +140,12 @@ namespace UnityEngine
         {
             while (!r.done)
             {
-                if (r.stack.Count == 0) { r.done = true; return; }
+                if (r.stack.Count == 0)
+                {
+                    r.done = true; // a routine waiting on this one goes on at once, as in Unity
+                    foreach (var o in routines.ToArray()) if (!o.done && o.wait == r) Advance(o);
+                    return;
+                }
                 var e = r.stack.Peek();
                 bool more;
                 try { more = e.MoveNext(); } catch (Exception x) { Debug.LogError(x); r.done = true; return; }
