@@ -15,6 +15,7 @@ public abstract class EngineTest : IDisposable
     protected EngineTest()
     {
         Host.PersistentDataPath = DataPath;
+        UnityEngine.Random.InitState(7);
     }
 
     public virtual void Dispose()

@@ -42,7 +42,7 @@ namespace Assets.Source.CommonWorkers
             foreach (var attachedObj in Items)
             {
                 var thisTransform = attachedObj.ThisTransform;
-                if (thisTransform == null || (attachedObj.UnattachIfTransformDisabled && !thisTransform.gameObject.activeInHierarchy) || attachedObj.TargetTransform == null)
+                if (thisTransform == null || (attachedObj.UnattachIfTransformDisabled && !thisTransform.gameObject.activeInHierarchy) || attachedObj.TargetTransform == null || !attachedObj.TargetTransform.gameObject.activeInHierarchy)
                 {
                     _objectsToRemove.Add(attachedObj);
                     continue;
