@@ -398,6 +398,8 @@ public static class TopdownGame
         sun.PlayerDetector = Detector(sun.transform, 5);
 
         Add<EventSystem>(Go("EventSystem"));
+        // The blocker wakes before the canvas, which fades it out as its layers start.
+        var blocker = Img("Blocker", null, Width / 2, Height / 2, 0, true);
         var canvasGo = Go("UITopdownCanvas");
         Add<Canvas>(canvasGo);
         var controller = Add<UICanvasController>(canvasGo);
@@ -406,7 +408,7 @@ public static class TopdownGame
         controller.PanelLayer.Prefabs = _panels;
         var dialogues = controller.DialogueLayer = Add<UIDialogueLayer>(Go("Dialogues", canvasGo.transform));
         dialogues.Prefabs = _dialogues;
-        var blocker = Img("Blocker", dialogues.transform, Width / 2, Height / 2, 0, true);
+        blocker.transform.SetParent(dialogues.transform, false);
         blocker.rectTransform.sizeDelta = new Vector2(Width, Height);
         blocker.color = new Color(0, 0, 0, 0.6f);
         dialogues.Blocker = Add<ImageFader>(blocker.gameObject);

@@ -18,7 +18,7 @@ namespace Assets.Source.Utils
         public static void CloseAllDialogues(bool instantly = false, params IUIElement[] exceptions)
         {
             // Throws NullReferenceException when Get.MainUI is null.
-            Get.MainUI.DialogueLayer.CloseAll(false, exceptions);
+            Get.MainUI.DialogueLayer.CloseAll(instantly, exceptions);
         }
     }
 }

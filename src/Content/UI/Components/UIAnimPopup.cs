@@ -44,6 +44,13 @@ namespace Assets.Source.Content.UI.Components
 			}
 		}
 		
+		/// <summary>
+		/// The open takes OpenDelay plus the fade and scale in.
+		/// </summary>
+		public override float GetInDuration() => OpenDelay + Data.DurationIn;
+
+		public override float GetOutDuration() => Data.DurationOut;
+
 		public override void EndInstantly()
 		{
 			_seq?.Complete();
