@@ -27,7 +27,6 @@ namespace DG.Tweening
 
         public float Duration(bool includeLoops = true) => includeLoops ? Full : duration;
         public bool IsActive() => active;
-        public bool IsPlaying() => active && playing && !completed;
 
         // Nested tweens belong to their sequence: Kill/Complete/Restart act on root tweens only.
         public void Kill(bool complete = false)

@@ -35,7 +35,6 @@ namespace UnityEngine
         // Runs at once up to the first yield; null when the object is inactive (Unity logs an error).
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopAllCoroutines() => Engine.StopAll(this);
     }
 
     public class YieldInstruction { }

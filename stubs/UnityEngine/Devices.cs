@@ -9,9 +9,7 @@ namespace UnityEngine
     {
         public static float deltaTime => 0.02f;
         public static float fixedDeltaTime => 0.02f;
-        public static float unscaledDeltaTime => 0.02f;
         public static float time => (float)Engine.time;
-        public static int frameCount => Engine.frame;
     }
 
     public static class Input

@@ -39,7 +39,6 @@ namespace UnityEngine.Events
         List<UnityAction> _listeners => _runtime ??= new List<UnityAction>();
 
         public void AddListener(UnityAction call) => _listeners.Add(call);
-        public void RemoveListener(UnityAction call) => _listeners.Remove(call);
 
         public void Invoke()
         {

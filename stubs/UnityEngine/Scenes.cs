@@ -33,7 +33,6 @@ namespace UnityEngine.SceneManagement
         public int buildIndex => d?.index ?? -1;
         public bool isLoaded => d != null && d.loaded;
         public int handle => d?.handle ?? 0;
-        public GameObject[] GetRootGameObjects() { var d = this.d; return Engine.objects.Where(g => !g.destroyed && g.transform.parent == null && g.scene_ == d).ToArray(); }
 
         public static bool operator ==(Scene a, Scene b) => a.d == b.d;
         public static bool operator !=(Scene a, Scene b) => a.d != b.d;

@@ -40,8 +40,6 @@ namespace UnityEngine
 
         public Transform parent { get => p; set => SetParent(value); }
         public Transform root => p ? p.root : this;
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         public void SetParent(Transform parent) => SetParent(parent, true);
