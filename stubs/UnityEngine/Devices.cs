@@ -34,7 +34,6 @@ namespace UnityEngine
     {
         public float orthographicSize = 5f;
         public float nearClipPlane = 0.3f;
-        public static Camera main => FindObjectOfType<Camera>();
 
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
