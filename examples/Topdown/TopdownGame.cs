@@ -1,6 +1,7 @@
 // The host's part of the game, as Unity's assets, prefabs and topdown scene would hold it: data and wiring only.
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Assets.Source;
 using Assets.Source.CommonWorkers;
 using Assets.Source.Content.UI;
@@ -40,12 +41,15 @@ public static class TopdownGame
         Host.Start(0);
     }
 
+    /// <summary>
+    /// Sets a serialised field, private ones included, as the inspector does.
+    /// </summary>
     public static void Set(object target, string field, object value)
     {
+        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         var type = target.GetType();
-        while (type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) == null)
-            type = type.BaseType;
-        type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+        while (type.GetField(field, flags) == null) type = type.BaseType;
+        type.GetField(field, flags).SetValue(target, value);
     }
 
     private static T Asset<T>(string name) where T : ScriptableObject
@@ -116,7 +120,7 @@ public static class TopdownGame
         return vfx;
     });
 
-    private static T Seatable<T>(GameObject go, UIAlienPerk perkPrefab, out RectTransform perksRoot, out Animator animator, out Image progress) where T : Component
+    private static T Seatable<T>(GameObject go, out RectTransform perksRoot, out Animator animator, out Image progress) where T : Component
     {
         Add<SpriteRenderer>(go);
         perksRoot = Add<RectTransform>(Go("Perks", go.transform, 0, 1));
@@ -127,7 +131,7 @@ public static class TopdownGame
 
     private static AlienTopdown AlienPrefab(string name, UIAlienPerk perkPrefab) => Host.Prefab(() =>
     {
-        var alien = Seatable<AlienTopdown>(Go(name), perkPrefab, out var perks, out var animator, out var progress);
+        var alien = Seatable<AlienTopdown>(Go(name), out var perks, out var animator, out var progress);
         alien.PerksRoot = perks;
         alien.PerkPrefab = perkPrefab;
         alien.SeatProgressAnimator = animator;
@@ -137,7 +141,7 @@ public static class TopdownGame
 
     private static PlanetTopdown PlanetPrefab(string name, UIAlienPerk perkPrefab, TweenSet lootFly) => Host.Prefab(() =>
     {
-        var planet = Seatable<PlanetTopdown>(Go(name), perkPrefab, out var perks, out var animator, out var progress);
+        var planet = Seatable<PlanetTopdown>(Go(name), out var perks, out var animator, out var progress);
         planet.PerksRoot = perks;
         planet.PerkPrefab = perkPrefab;
         planet.SeatProgressAnimator = animator;
