@@ -131,7 +131,7 @@ public class TweenSet : ScriptableObject
                 : BlendCustomMove ? t.DOBlendableMoveBy(currentDif.y * Vector3.down, duration) : (Tweener)t.DOMoveY(args.TargetPos.Value.y, duration);
             var tweenZ = args.IsLocalMovement
                 ? t.DOLocalMoveZ(args.TargetPos.Value.z, duration)
-                : BlendCustomMove ? t.DOBlendableMoveBy(currentDif.z * Vector3.forward, duration) : (Tweener)t.DOMoveZ(args.TargetPos.Value.z, duration);
+                : BlendCustomMove ? t.DOBlendableMoveBy(currentDif.z * Vector3.back, duration) : (Tweener)t.DOMoveZ(args.TargetPos.Value.z, duration);
 
             tweenX.SetEase(customMoveX);
             tweenY.SetEase(customMoveY);
@@ -143,15 +143,17 @@ public class TweenSet : ScriptableObject
             {
                 tweenX.SetRelative();
                 tweenY.SetRelative();
+                tweenZ.SetRelative();
             }
 
             sequence.Join(tweenX);
             sequence.Join(tweenY);
+            sequence.Join(tweenZ);
         }
 
         // Start alpha is written at once, before the sequence plays, so the object shows it
         // immediately.
-        if (TargetFadeEnabled)
+        if (TargetFadeEnabled || SetStartAlpha)
         {
             if (args.Graphics != null)
             {
@@ -178,6 +180,14 @@ public class TweenSet : ScriptableObject
                     args.Material.color = args.Material.color.SetAlpha(StartAlpha);
                 if (TargetFadeEnabled)
                     sequence.Join(args.Material.DOFade(TargetFadeAlpha, duration).SetEase(Fade));
+            }
+
+            if (args.CanvasGroup)
+            {
+                if (SetStartAlpha)
+                    args.CanvasGroup.alpha = StartAlpha;
+                if (TargetFadeEnabled)
+                    sequence.Join(args.CanvasGroup.DOFade(TargetFadeAlpha, duration).SetEase(Fade));
             }
         }
 

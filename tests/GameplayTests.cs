@@ -77,6 +77,10 @@ public class GameplayTests : EngineTest
                     Assert.Equal(layer.name == "Atmo" + atmo, layer.activeSelf);
             }
             shuffled |= !map.PlanetAreas.SequenceEqual(map.PlanetsRoot.GetComponentsInChildren<BoxCollider2D>());
+            map.Aliens[0].InitPerks(map.Aliens[1].AlienInfo);
+            map.Planets[0].InitFromPerks(map.Aliens[1].AlienInfo);
+            Assert.Equal(Icons(map.Aliens[1].PerksRoot), Icons(map.Aliens[0].PerksRoot));
+            Assert.Equal(Icons(map.Aliens[1].PerksRoot), Icons(map.Planets[0].PerksRoot));
         }
         Assert.True(shuffled);
     }

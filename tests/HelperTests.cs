@@ -8,6 +8,7 @@ using Assets.Source.Core.Managers;
 using Assets.Source.Misc;
 using Assets.Source.Patterns.EventBus;
 using Assets.Source.Patterns.EventBus.Events;
+using Assets.Source.Patterns.EventBus.Extensions;
 using Assets.Source.Utils;
 using UnityEngine;
 using UnityEngine.UI;
@@ -99,6 +100,19 @@ public class HelperTests : EngineTest
     }
 
     [Fact]
+    public void EventBusExtensionPublishesTheDerivedTypeToTheHandlersSubscribedWhenThePassStarts()
+    {
+        var bus = new EventBus();
+        var got = new List<string>();
+        SubscriptionToken first = null;
+        first = bus.Subscribe<SubEv>(e => { got.Add("first"); bus.Unsubscribe(first); });
+        bus.Subscribe<SubEv>(e => got.Add("second"));
+        new SubEv().Publish(bus);
+        new SubEv().Publish(bus);
+        Assert.Equal(new[] { "first", "second", "second" }, got);
+    }
+
+    [Fact]
     public void EventBusPublishAsyncDeliversOnAnotherThreadAndCallsBack()
     {
         var bus = new EventBus();
@@ -179,13 +193,30 @@ public class HelperTests : EngineTest
         var set = ScriptableObject.CreateInstance<TweenSet>();
         set.TargetFadeEnabled = set.SetStartAlpha = true;
         var image = new GameObject().AddComponent<Image>();
+        var group = image.gameObject.AddComponent<CanvasGroup>();
         var t = image.transform;
-        t.position = new Vector3(1, 1, 0);
-        set.Apply(t, new TweenSet.Args { Graphic = image, TargetPos = new Vector3(2, 0, 0), IsRelativeMovement = true, CustomDuration = 0.2f });
-        Assert.Equal(0, image.color.a);
+        t.position = new Vector3(1, 1, 1);
+        set.Apply(t, new TweenSet.Args { Graphic = image, CanvasGroup = group, TargetPos = new Vector3(2, 0, 1), IsRelativeMovement = true, CustomDuration = 0.2f });
+        Assert.Equal(new[] { 0f, 0f }, new[] { image.color.a, group.alpha });
         Host.Step(11);
-        Near(new Vector3(3, 1, 0), t.position);
-        Assert.Equal(1, image.color.a);
+        Near(new Vector3(3, 1, 2), t.position);
+        Assert.Equal(new[] { 1f, 1f }, new[] { image.color.a, group.alpha });
+    }
+
+    [Fact]
+    public void TweenSetBlendedWorldMoveReachesTheTargetAndStopsWithItsSequence()
+    {
+        Empty();
+        var set = ScriptableObject.CreateInstance<TweenSet>();
+        set.BlendCustomMove = true;
+        var t = new GameObject().transform;
+        t.position = new Vector3(0, 0, 4);
+        set.Apply(t, new TweenSet.Args { TargetPos = new Vector3(1, 2, 1), CustomDuration = 0.2f });
+        Host.Step(11);
+        Near(new Vector3(1, 2, 1), t.position);
+        set.Apply(t, new TweenSet.Args { TargetPos = new Vector3(0, 0, 0), CustomDuration = 0.2f }).Kill();
+        Host.Step(11);
+        Near(new Vector3(1, 2, 1), t.position);
     }
 
     [Fact]

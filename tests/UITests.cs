@@ -84,6 +84,14 @@ public class UITests : EngineTest
 		Assert.Equal(new[] { Closed, Closed }, S(dlg, b));
 		Assert.False(dlg.gameObject.activeSelf || b.gameObject.activeSelf);
 		Assert.True(hud.gameObject.activeSelf);
+		ui.OpenDialogue<UIBaseDialogue>();
+		Host.Step(26);
+		ui.Close<UIBaseDialogue>();
+		Host.Step(10);
+		ui.OpenDialogue<UIBaseDialogue>();
+		Host.Step(26);
+		Assert.Equal(new[] { Opened, Opened }, S(dlg, b));
+		Assert.True(dlg.gameObject.activeSelf && b.gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -134,6 +142,11 @@ public class UITests : EngineTest
 		Assert.True(layer.BlockerActive);
 		Host.Step(1);
 		Assert.False(layer.BlockerActive || blocker.raycastTarget);
+		ui.OpenDialogue<Pop>();
+		ui.Close<Pop>();
+		ui.OpenDialogue<Pop>();
+		Host.Step(1);
+		Assert.True(layer.BlockerActive && blocker.raycastTarget);
 	}
 
 	[Fact]
@@ -269,15 +282,17 @@ public class UITests : EngineTest
 	}
 
 	[Fact]
-	public void ClickHoldFiresOnceAfterTheHoldFromTheLastPress()
+	public void ClickHoldFiresOnceAfterTheHoldFromTheLastPressAndNotAfterATap()
 	{
 		TopdownGame.Start(() => new GameObject().AddComponent<EventSystem>());
 		var n = 0;
 		var p = new Vector2(300, 300);
 		Wake<ClickHoldHandler>(Img(null, p.x, p.y).gameObject, h => { h.HoldTriggerDuration = 0.5f; (h.OnHold = new UnityEvent()).AddListener(() => n++); });
 		Host.Click(p);
+		Host.Step(50);
+		Host.Click(p, false);
 		Host.Step(20);
-		Host.Click(p);
+		Host.Click(p, false);
 		Host.Click(Empty);
 		Host.Step(20);
 		Assert.Equal(0, n);

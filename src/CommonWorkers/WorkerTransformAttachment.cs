@@ -73,8 +73,9 @@ namespace Assets.Source.CommonWorkers
                 return;
             }
 
-            // Removed first so re-attaching the same link doesn't add it twice.
-            Unattach(attachedObj);
+            // The transform's earlier link is removed first, so re-attaching it, to the same or a new
+            // target, leaves one link.
+            UnattachTransform(attachedObj.ThisTransform);
             Add(attachedObj);
         }
 

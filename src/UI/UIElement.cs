@@ -33,6 +33,8 @@ namespace Assets.Source.UI
         public event Action OnNextOpenEnd;
         public event Action OnNextCloseEnd;
 
+        private Coroutine _transition;
+
         protected virtual void OnPropertiesSet()
         {
             
@@ -59,6 +61,11 @@ namespace Assets.Source.UI
             // through for reference types.
             Properties = (T)properties;
             
+            // A close still in transition is cancelled, so its end can't close the reopened element.
+            if (_transition != null)
+            {
+                StopCoroutine(_transition);
+            }
             if (instantly)
             {
                 // When opening instantly, State becomes Opened and OnOpenEnd fires before
@@ -68,7 +75,7 @@ namespace Assets.Source.UI
             else
             {
                 State = UIElementState.TransitionOpen;
-                this.After(GetOpenDuration(), OnOpenTransitionEnd);
+                _transition = this.After(GetOpenDuration(), OnOpenTransitionEnd);
             }
             
             foreach (var animation in UIAnimations)
@@ -105,6 +112,11 @@ namespace Assets.Source.UI
                 return;
             }
             
+            // An open still in transition is cancelled, so its end can't mark this element opened.
+            if (_transition != null)
+            {
+                StopCoroutine(_transition);
+            }
             if (instantly)
             {
                 OnCloseTransitionEnd();
@@ -112,7 +124,7 @@ namespace Assets.Source.UI
             else
             {
                 State = UIElementState.TransitionClose;
-                this.After(GetCloseDuration(), OnCloseTransitionEnd);
+                _transition = this.After(GetCloseDuration(), OnCloseTransitionEnd);
             }
             
             foreach (var animation in UIAnimations)

@@ -6,6 +6,7 @@ using UnityEngine.UI;
 namespace UnityEngine.EventSystems
 {
     public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
 
     public class PointerEventData
     {
@@ -53,8 +54,8 @@ namespace UnityEngine.EventSystems
             return a.Count.CompareTo(b.Count); // a parent is drawn before its children
         }
 
-        // Host click: the topmost hit gets OnPointerDown, then Button.onClick, each searched up through its parents.
-        internal static void ClickInternal(Vector2 position)
+        // Host click: the topmost hit gets OnPointerDown, then (unless held) OnPointerUp and Button.onClick, each searched up through its parents.
+        internal static void ClickInternal(Vector2 position, bool release)
         {
             if (current == null) { Debug.LogWarning("Click ignored: no EventSystem"); return; }
             var hits = new List<RaycastResult>();
@@ -62,6 +63,8 @@ namespace UnityEngine.EventSystems
             current.RaycastAll(data, hits);
             if (hits.Count == 0) return;
             Handlers<IPointerDownHandler>(hits[0].gameObject).ForEach(h => h.OnPointerDown(data));
+            if (!release) return;
+            Handlers<IPointerUpHandler>(hits[0].gameObject).ForEach(h => h.OnPointerUp(data));
             Handlers<Button>(hits[0].gameObject).ForEach(b => { if (b.interactable) b.onClick.Invoke(); });
         }
 

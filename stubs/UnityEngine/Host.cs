@@ -51,7 +51,7 @@ namespace UnityEngine
         public static void SetAxis(string axis, float value) => Input.axes[axis] = value;
         public static void SetMouse(Vector2 screenPosition, bool leftButton) { Input.mouse = screenPosition; Input.left = leftButton; }
         public static void SetScreen(int width, int height) { Screen.w = width; Screen.h = height; }
-        public static void Click(Vector2 screenPosition) => EventSystems.EventSystem.ClickInternal(screenPosition);
+        public static void Click(Vector2 screenPosition, bool release = true) => EventSystems.EventSystem.ClickInternal(screenPosition, release);
         public static void ClickGUI(string text) => GUI.ClickInternal(text);
         public static void AddPersistentListener(UnityEventBase e, Object target, string methodName) => e.AddPersistentInternal(target, methodName);
     }

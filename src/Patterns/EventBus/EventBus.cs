@@ -82,19 +82,18 @@ namespace Assets.Source.Patterns.EventBus
     /// </summary>
     public void Publish<TEventBase>(TEventBase eventItem) where TEventBase : EventBase
     {
-      // Only the lookup is locked. The list is read outside the lock, so handlers run without
-      // holding it.
+      // Only the lookup and the copy are locked, so handlers run without holding the lock.
       List<ISubscription> subscriptions = new List<ISubscription>();
       lock (SubscriptionsLock)
       {
         if (_subscriptions.ContainsKey(typeof(TEventBase)))
         {
-          subscriptions = _subscriptions[typeof(TEventBase)];
+          subscriptions = new List<ISubscription>(_subscriptions[typeof(TEventBase)]);
         }
       }
 
-      // The index loop walks the live list, so a handler that subscribes or unsubscribes this type
-      // changes what this pass visits.
+      // The loop walks the copy, so a handler that subscribes or unsubscribes this type changes
+      // only later passes.
       for (int index = 0; index < subscriptions.Count; index++)
       {
         ISubscription subscription = subscriptions[index];

@@ -94,10 +94,10 @@ namespace Assets.Source.UI.Layers
             else
             {
                 // Clearing BlockerActive is delayed by one fixed update, so input handled in that
-                // step still sees the blocker as present.
+                // step still sees the blocker as present; a dialogue opened meanwhile keeps it.
                 Run.NextFixedUpdate(() =>
                 {
-                    BlockerActive = false;
+                    BlockerActive = _activeDialogues.Count > 0;
                 });
             }
         }

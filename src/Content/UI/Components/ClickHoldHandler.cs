@@ -7,7 +7,7 @@ namespace Assets.Source.Content.UI.Components
 	/// <summary>
 	/// Компонент позволяет вызвать ивент при нажатии и удержании объекта в течение некоторого времени.
 	/// </summary>
-	public class ClickHoldHandler : MonoBehaviour, IPointerDownHandler
+	public class ClickHoldHandler : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 	{
 		public float HoldTriggerDuration = 1f;
 
@@ -17,13 +17,17 @@ namespace Assets.Source.Content.UI.Components
 		private bool _holding;
 
 		/// <summary>
-		/// Each press restarts the timer. There is no pointer-up handler, so releasing does not
-		/// stop the count.
+		/// Each press restarts the timer; releasing stops the count.
 		/// </summary>
 		public void OnPointerDown(PointerEventData eventData)
 		{
 			_holdTime = 0;
 			_holding = true;
+		}
+
+		public void OnPointerUp(PointerEventData eventData)
+		{
+			_holding = false;
 		}
 
 		void Update()

@@ -16,7 +16,7 @@ namespace Assets.Source.Content.UI.Components
 
 		private Dictionary<Image, Color> _defaultColors = new Dictionary<Image, Color>();
 
-		private Tween _twFade;
+		private readonly List<Tween> _twFades = new List<Tween>();
 
 		/// <summary>
 		/// Records each image's starting color so fade-in returns to that alpha rather than to 1.
@@ -34,15 +34,16 @@ namespace Assets.Source.Content.UI.Components
 		/// </summary>
 		public void Fade(bool fadeIn)
 		{
-			_twFade?.Kill();
+			_twFades.ForEach(tween => tween.Kill());
+			_twFades.Clear();
 
 			foreach (var img in Images)
 			{
 				if (fadeIn)
-					_twFade = img.DOFade(_defaultColors[img].a, FadeInDuration).SetEase(FadeInCurve);
+					_twFades.Add(img.DOFade(_defaultColors[img].a, FadeInDuration).SetEase(FadeInCurve));
 
 				else
-					_twFade = img.DOFade(0, FadeOutDuration).SetEase(FadeOutCurve);
+					_twFades.Add(img.DOFade(0, FadeOutDuration).SetEase(FadeOutCurve));
 			}
 		}
 
@@ -51,7 +52,8 @@ namespace Assets.Source.Content.UI.Components
 		/// </summary>
 		public void FadeImmediate(bool fadeIn)
 		{
-			_twFade?.Kill();
+			_twFades.ForEach(tween => tween.Kill());
+			_twFades.Clear();
 
 			foreach (var img in Images)
 			{

@@ -27,10 +27,13 @@ namespace Assets.Source.Core.Gameplay.Topdown
         private float _seatProgress;
 
         /// <summary>
-        /// Perk icons are spawned in reverse order of PerksSetup, as on the planets.
+        /// Perk icons are spawned in reverse order of PerksSetup, as on the planets, after the
+        /// earlier ones are released.
         /// </summary>
         public void InitPerks(AlienInfo info)
         {
+            foreach (var oldPerk in PerksRoot.GetComponentsInChildren<UIAlienPerk>(true))
+                oldPerk.Release();
             AlienInfo = info;
             if (info == null) return;
             var perks = info.PerksSetup.Keys.ToList();

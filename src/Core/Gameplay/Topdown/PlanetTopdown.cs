@@ -31,11 +31,13 @@ namespace Assets.Source.Core.Gameplay.Topdown
         private float _seatProgress;
 
         /// <summary>
-        /// Atmosphere layers are switched off first, so each pooled reuse shows only the layers of
-        /// the new perks.
+        /// Atmosphere layers are switched off and earlier perk icons released first, so each pooled
+        /// reuse shows only the layers and icons of the new perks.
         /// </summary>
         public void InitFromPerks(AlienInfo info)
         {
+            foreach (var oldPerk in PerksRoot.GetComponentsInChildren<UIAlienPerk>(true))
+                oldPerk.Release();
             AtmoAsteroids.gameObject.SetActive(false);
             AtmoGravity.gameObject.SetActive(false);
             AtmoRadiation.gameObject.SetActive(false);

@@ -12,7 +12,7 @@ namespace Assets.Source.Patterns.EventBus.Extensions
     /// <summary>
     ///   Publish event
     /// </summary>
-    public static void Publish(this EventBase eventBase, IEventBus eventBus)
+    public static void Publish<TEventBase>(this TEventBase eventBase, IEventBus eventBus) where TEventBase : EventBase
     {
       eventBus.Publish(eventBase);
     }
@@ -20,7 +20,7 @@ namespace Assets.Source.Patterns.EventBus.Extensions
     /// <summary>
     ///   Publish event asynchronously
     /// </summary>
-    public static void PublishAsync(this EventBase eventBase, IEventBus eventBus)
+    public static void PublishAsync<TEventBase>(this TEventBase eventBase, IEventBus eventBus) where TEventBase : EventBase
     {
       eventBus.PublishAsync(eventBase);
     }
@@ -28,7 +28,8 @@ namespace Assets.Source.Patterns.EventBus.Extensions
     /// <summary>
     ///   Publish event asynchronously
     /// </summary>
-    public static void PublishAsync(this EventBase eventBase, IEventBus eventBus, AsyncCallback asyncCallback)
+    public static void PublishAsync<TEventBase>(this TEventBase eventBase, IEventBus eventBus, AsyncCallback asyncCallback)
+      where TEventBase : EventBase
     {
       eventBus.PublishAsync(eventBase, asyncCallback);
     }
