@@ -32,8 +32,8 @@ namespace Assets.Source.Patterns.ObjectPool
         foreach (GameObject go in ToRelease)
         {
           // Objects the pool did not spawn are only deactivated, and a warning is logged.
-          IPoolObject spawner = go.GetComponent<IPoolObject>();
-          Singleton<PoolManager>.Instance.Release(spawner);
+          IPoolObject poolObject = go.GetComponent<IPoolObject>();
+          Singleton<PoolManager>.Instance.Release(poolObject);
         }
       }
 

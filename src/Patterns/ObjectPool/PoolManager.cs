@@ -144,8 +144,7 @@ namespace Assets.Source.Patterns.ObjectPool
         clone.transform.SetParent(Root);
       }
 
-      IPoolObject spawner = clone.GetComponent<IPoolObject>();
-      return spawner;
+      return clone.GetComponent<IPoolObject>();
     }
 
     private ObjectPool CreatePoolForPrefab(IPoolObject prefab)

@@ -47,11 +47,11 @@ namespace Assets.Source.Core.Gameplay.Topdown
                     { Get.MechanicSettings.AtmospherePerks[perksCount], Random.value > 0.5f },
                 };
 
-                var aline = Get.CommonPrefabs.TopdownPrefabs.Alien.Spawn(alienArea.bounds.RandomPoint());
-                Aliens.Add(aline);
-                aline.transform.SetParent(AliensRoot);
+                var alien = Get.CommonPrefabs.TopdownPrefabs.Alien.Spawn(alienArea.bounds.RandomPoint());
+                Aliens.Add(alien);
+                alien.transform.SetParent(AliensRoot);
 
-                aline.InitPerks(info);
+                alien.InitPerks(info);
 
                 count++;
                 perksCount++;
