@@ -1,3 +1,4 @@
+using Assets.Source.Content.UI.Topdown;
 using Assets.Source.Patterns;
 using Assets.Source.UI;
 using UnityEngine;
@@ -20,10 +21,10 @@ namespace Assets.Source.Core.Gameplay.Topdown
         /// Input is on only while all four dialogues are closed: it goes off as one starts opening
         /// and comes back once it has finished closing.
         /// </summary>
-        public bool InputEnabled => Get.MainUI.DialogueLayer.Get<Assets.Source.Content.UI.Topdown.UITopdownInventoryDialogue>().State == default(UIElementState)
-            && Get.MainUI.DialogueLayer.Get<Assets.Source.Content.UI.Topdown.UIDefeatDialogue>().State == default(UIElementState)
-            && Get.MainUI.DialogueLayer.Get<Assets.Source.Content.UI.Topdown.UIVideoDialogue>("Start").State == default(UIElementState)
-            && Get.MainUI.DialogueLayer.Get<Assets.Source.Content.UI.Topdown.UIVideoDialogue>("Final").State == default(UIElementState);
+        public bool InputEnabled => Get.MainUI.DialogueLayer.Get<UITopdownInventoryDialogue>().State == UIElementState.Closed
+            && Get.MainUI.DialogueLayer.Get<UIDefeatDialogue>().State == UIElementState.Closed
+            && Get.MainUI.DialogueLayer.Get<UIVideoDialogue>("Start").State == UIElementState.Closed
+            && Get.MainUI.DialogueLayer.Get<UIVideoDialogue>("Final").State == UIElementState.Closed;
 
         /// <summary>
         /// References are looked up before the world is spawned, because SpawnWorld runs against
@@ -44,7 +45,7 @@ namespace Assets.Source.Core.Gameplay.Topdown
         {
             base.HandleLoadedLevel(scene, mode);
             FindInstances();
-            Get.MainUI.DialogueLayer.Get<Assets.Source.Content.UI.Topdown.UIVideoDialogue>("Start").Open(null, false);
+            Get.MainUI.DialogueLayer.Get<UIVideoDialogue>("Start").Open(null, false);
         }
 
         private void FindInstances()
@@ -67,13 +68,13 @@ namespace Assets.Source.Core.Gameplay.Topdown
             // after that video closes.
             character.OnTakeSeat += () =>
             {
-                var inventryUI = Get.MainUI.DialogueLayer.Get<Assets.Source.Content.UI.Topdown.UITopdownInventoryDialogue>();
-                inventryUI.ScenarioCharacterImage.gameObject.SetActive(true);
-                inventryUI.ScenarioItemImage.gameObject.SetActive(true);
+                var inventoryUi = Get.MainUI.DialogueLayer.Get<UITopdownInventoryDialogue>();
+                inventoryUi.ScenarioCharacterImage.gameObject.SetActive(true);
+                inventoryUi.ScenarioItemImage.gameObject.SetActive(true);
                 
-                var ui = Get.MainUI.DialogueLayer.Get<Assets.Source.Content.UI.Topdown.UIVideoDialogue>("Final");
+                var ui = Get.MainUI.DialogueLayer.Get<UIVideoDialogue>("Final");
                 ui.Open(null, false);
-                ui.OnNextCloseEnd += () => Get.MainUI.DialogueLayer.Open<Assets.Source.Content.UI.Topdown.UITopdownInventoryDialogue>();
+                ui.OnNextCloseEnd += () => Get.MainUI.DialogueLayer.Open<UITopdownInventoryDialogue>();
             };
             Player.SetNextDestination(character.transform);
         }
