@@ -91,9 +91,9 @@ public class TweenSet : ScriptableObject
         // Each axis curve scales a unit offset, so the default curves (0 to 0) leave the transform
         // as it was. For example, a Scale.X curve peaking at 0.2 widens x by 0.2 mid-tween and
         // returns. Blendable tweens add up instead of overwriting each other.
-        sequence.Append(t.DOBlendableLocalRotateBy(new Vector3(1, 0, 0), duration).SetEase(Rotation.X));
-        sequence.Join(t.DOBlendableLocalRotateBy(new Vector3(0, 1, 0), duration).SetEase(Rotation.Y));
-        sequence.Join(t.DOBlendableLocalRotateBy(new Vector3(0, 0, 1), duration).SetEase(Rotation.Z));
+        sequence.Append(t.DOBlendableLocalRotateBy(Vector3.right, duration).SetEase(Rotation.X));
+        sequence.Join(t.DOBlendableLocalRotateBy(Vector3.up, duration).SetEase(Rotation.Y));
+        sequence.Join(t.DOBlendableLocalRotateBy(Vector3.forward, duration).SetEase(Rotation.Z));
         sequence.Join(t.DOBlendableScaleBy(Vector3.right, duration).SetEase(Scale.X));
         sequence.Join(t.DOBlendableScaleBy(Vector3.up, duration).SetEase(Scale.Y));
         sequence.Join(t.DOBlendableScaleBy(Vector3.forward, duration).SetEase(Scale.Z));
@@ -125,13 +125,13 @@ public class TweenSet : ScriptableObject
             // set, so they stack with the direct-move offsets.
             var tweenX = args.IsLocalMovement
                 ? t.DOLocalMoveX(args.TargetPos.Value.x, duration)
-                : BlendCustomMove ? t.DOBlendableMoveBy(currentDif.x * Vector3.left, duration) : (Tweener)t.DOMoveX(args.TargetPos.Value.x, duration);
+                : BlendCustomMove ? t.DOBlendableMoveBy(currentDif.x * Vector3.left, duration) : t.DOMoveX(args.TargetPos.Value.x, duration);
             var tweenY = args.IsLocalMovement
                 ? t.DOLocalMoveY(args.TargetPos.Value.y, duration)
-                : BlendCustomMove ? t.DOBlendableMoveBy(currentDif.y * Vector3.down, duration) : (Tweener)t.DOMoveY(args.TargetPos.Value.y, duration);
+                : BlendCustomMove ? t.DOBlendableMoveBy(currentDif.y * Vector3.down, duration) : t.DOMoveY(args.TargetPos.Value.y, duration);
             var tweenZ = args.IsLocalMovement
                 ? t.DOLocalMoveZ(args.TargetPos.Value.z, duration)
-                : BlendCustomMove ? t.DOBlendableMoveBy(currentDif.z * Vector3.back, duration) : (Tweener)t.DOMoveZ(args.TargetPos.Value.z, duration);
+                : BlendCustomMove ? t.DOBlendableMoveBy(currentDif.z * Vector3.back, duration) : t.DOMoveZ(args.TargetPos.Value.z, duration);
 
             tweenX.SetEase(customMoveX);
             tweenY.SetEase(customMoveY);

@@ -57,13 +57,13 @@ namespace Assets.Source.UI
         public T Open<T>(string explicitId, IUIElementProperties properties = null, bool instantly = false) where T : IUIElement
         {
             var type = typeof(T);
-            var result = ((IUIElement)DialogueLayer.Open(type, explicitId)) ?? ((IUIElement)PanelLayer.Open(type, explicitId));
+            var result = DialogueLayer.Open(type, explicitId) ?? PanelLayer.Open(type, explicitId);
             return result == null ? default(T) : (T)result;
         }
 
         public IUIElement Open(Type type, string explicitId)
         {
-            return ((IUIElement)DialogueLayer.Open(type, explicitId)) ?? ((IUIElement)PanelLayer.Open(type, explicitId));
+            return DialogueLayer.Open(type, explicitId) ?? PanelLayer.Open(type, explicitId);
         }
 
         public IUIElement Open(Type type)
@@ -80,7 +80,7 @@ namespace Assets.Source.UI
         /// </summary>
         public IUIElement TryClose(Type type, string explicitId)
         {
-            return ((IUIElement)DialogueLayer.Close(type, explicitId)) ?? ((IUIElement)PanelLayer.Close(type, explicitId));
+            return DialogueLayer.Close(type, explicitId) ?? PanelLayer.Close(type, explicitId);
         }
 
         public IUIElement TryClose(Type type)
@@ -94,7 +94,7 @@ namespace Assets.Source.UI
         public IUIElement Close<T>(string explicitId = null) where T : IUIElement
         {
             var type = typeof(T);
-            return ((IUIElement)DialogueLayer.Close(type, explicitId)) ?? ((IUIElement)PanelLayer.Close(type, explicitId));
+            return DialogueLayer.Close(type, explicitId) ?? PanelLayer.Close(type, explicitId);
         }
 
         #endregion
