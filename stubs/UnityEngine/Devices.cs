@@ -33,7 +33,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public float nearClipPlane = 0.3f;
 
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
@@ -41,7 +40,6 @@ namespace UnityEngine
             var k = orthographicSize / (Screen.height / 2f);
             return new Vector3(c.x + (position.x - Screen.width / 2f) * k, c.y + (position.y - Screen.height / 2f) * k, c.z + position.z);
         }
-        public Ray ScreenPointToRay(Vector3 pos) => new Ray(ScreenToWorldPoint(new Vector3(pos.x, pos.y, nearClipPlane)), transform.forward);
     }
 
     public enum LogType { Error, Assert, Warning, Log, Exception }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (not Unity's code): Mathf, Random, Color, Bounds, Rect, Ray.
+// Stand-in for Unity's engine (not Unity's code): Mathf, Random, Color, Bounds, Rect.
 using System;
 using System.Globalization;
 
@@ -120,13 +120,5 @@ namespace UnityEngine
         public float yMax => Math.Max(y, y + height);
         public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
-    }
-
-    public struct Ray
-    {
-        public Vector3 origin;
-        Vector3 dir;
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; dir = direction.normalized; }
-        public Vector3 direction { get => dir; set => dir = value.normalized; }
     }
 }

@@ -39,7 +39,7 @@ namespace Assets.Source.Core.Gameplay.Topdown
             var damageable = collision.transform.GetComponentInParent<IDamageable>();
             if (damageable == null) return;
             if (damageable == GameManagerTopdown.Instance.Player) return;
-            damageable.TakeDamage(this, 1);
+            damageable.TakeDamage(this, Damage);
             this.Release();
         }
 

@@ -107,7 +107,6 @@ namespace Assets.Source.Core.Gameplay.Topdown
             _inputMovement = Vector2.ClampMagnitude(_inputMovement, 1);
 
             var mousePos =  Input.mousePosition;
-            var rayPos = (Vector2)Singleton<CameraTopdown>.Instance.Camera.ScreenPointToRay(mousePos).origin;
 
             var raycastResults = new List<RaycastResult>();
             var pointerEventData = new PointerEventData(EventSystem.current);
