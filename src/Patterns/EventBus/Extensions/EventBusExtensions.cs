@@ -7,7 +7,7 @@ namespace Assets.Source.Patterns.EventBus.Extensions
   /// <summary>
   /// Helpers that let an event or a token act on a given bus.
   /// </summary>
-  public static class EventBusBusExtensions
+  public static class EventBusExtensions
   {
     /// <summary>
     ///   Publish event
