@@ -44,9 +44,7 @@ namespace Assets.Source.Patterns
                 return SpawnFirst(fallbackTemplate);
             }
             
-            var result = SpawnConcrete(concreteFromPool);
-            
-            return result;
+            return SpawnConcrete(concreteFromPool);
         }
 
         public T SpawnConcrete(T concreteFromPool)
