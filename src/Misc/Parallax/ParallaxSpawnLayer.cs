@@ -34,7 +34,7 @@ namespace Assets.Source.Misc.Parallax
       for (int i = 0; i < SpawnAttempts; i++)
       {
         ParallaxObject prefab = Controller.SpawnPrefabs.GetRandom();
-        Vector3 pos = (Vector3)((Vector2)camPos + Random.insideUnitCircle * Controller.ReleaseDist);
+        Vector3 pos = (Vector2)camPos + Random.insideUnitCircle * Controller.ReleaseDist;
         pos.z = transform.position.z;
         if ((pos - camPos).magnitude > Controller.ReleaseDist || _objects.Exists(o => o.transform.position.DistTo(pos) < o.IntervalRadius + prefab.IntervalRadius))
         {
